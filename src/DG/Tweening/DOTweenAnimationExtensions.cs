@@ -1,0 +1,14 @@
+/*
+ * Adds a type test for components: true for T or subclasses.
+ */
+using UnityEngine;
+namespace DG.Tweening
+{
+    public static class DOTweenAnimationExtensions
+    {
+        public static bool IsSameOrSubclassOf<T>(this Component t)
+        {
+            return t is T;
+        }
+    }
+}
