@@ -17,7 +17,7 @@ namespace UnityEngine
     public static class Player
     {
         public const float FRAME = 1f / 60f;
-        public static float time { get; private set; }
+        static float time;
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly HashSet<GameObject> kept = new HashSet<GameObject>();
         internal static readonly List<GameObject> destroyQueue = new List<GameObject>();

@@ -47,7 +47,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && ((object)transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public GameObject gameObject => this;
 
         // A new object is a root of the loaded scene; every transform is a RectTransform here.
         public GameObject(string name = "GameObject")
@@ -86,7 +85,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 
         internal virtual Component CopyTo(GameObject owner)
         {
