@@ -129,11 +129,12 @@ namespace UnityEngine
 
         // Clones the object with its children and components, a root of the scene, and runs the
         // clones' Awake at once.
-        internal static GameObject Instantiate(GameObject original)
+        internal static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
             GameObject clone = Copy(original);
             clone.name = original.name + "(Clone)";
-            clone.transform.position = original.transform.position;
+            clone.transform.position = position;
+            clone.transform.rotation = rotation;
             List<GameObject> list = new List<GameObject>();
             AddActive(clone, list);
             foreach (GameObject go in list)

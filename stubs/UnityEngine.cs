@@ -26,15 +26,8 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Object o && this == o;
         public override int GetHashCode() => base.GetHashCode();
 
-        public static GameObject Instantiate(GameObject original) => Player.Instantiate(original);
-
-        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
-        {
-            GameObject clone = Player.Instantiate(original);
-            clone.transform.position = position;
-            clone.transform.rotation = rotation;
-            return clone;
-        }
+        public static GameObject Instantiate(GameObject original) => Player.Instantiate(original, original.transform.position, original.transform.rotation);
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) => Player.Instantiate(original, position, rotation);
 
         // Removes the object and its children at the end of the frame.
         public static void Destroy(GameObject obj) => Player.destroyQueue.Add(obj);
