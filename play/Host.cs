@@ -111,13 +111,15 @@ public static class Host
         foreach (GameObject go in Player.ActiveObjects())
         {
             string name = (go.transform.parent == null ? "" : go.transform.parent.gameObject.name + "/") + go.name;
-            if (go.GetComponent<Text>() != null)
+            Text text = go.GetComponent<Text>();
+            TextMeshPro tmp = go.GetComponent<TextMeshPro>();
+            if (text != null)
             {
-                texts.Add((name, go.transform.position, go.GetComponent<Text>().text));
+                texts.Add((name, go.transform.position, text.text));
             }
-            else if (go.GetComponent<TextMeshPro>() != null)
+            else if (tmp != null)
             {
-                texts.Add((name, Camera.main.WorldToScreenPoint(go.transform.position), go.GetComponent<TextMeshPro>().text));
+                texts.Add((name, Camera.main.WorldToScreenPoint(go.transform.position), tmp.text));
             }
         }
         foreach (var t in texts.OrderByDescending(t => Math.Round(t.pos.y)).ThenBy(t => Math.Round(t.pos.x)))
