@@ -911,6 +911,7 @@ public class GameScene : MonoBehaviour {
     /// </summary>
     void CheckResult() {
         bool _state = false;
+        bool _wasDone = IsDone();
 
         for (int i = 0; i < gStrLst.Count; i++) {
             if (gStrLst[i].ToLower() == currStr.ToLower()) {
@@ -950,9 +951,9 @@ public class GameScene : MonoBehaviour {
         letterShowInsts.Clear();
         StartCoroutine(ResetSpriteToNormal(0.1f));
 
-        // Checked after every release, so the last word starts GameSuccess one second later while
-        // its letters are still showing.
-        if (IsDone()) {
+        // Only the release that finds the last word starts GameSuccess, one second later while its
+        // letters are still showing.
+        if (!_wasDone && IsDone()) {
             Debug.Log("Done.");
             StartCoroutine(GameSuccess(1f));
         }

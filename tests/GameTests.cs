@@ -168,7 +168,11 @@ public class GameTests
     {
         Open(1, 0);
         Common.SetInt(Common.KEY_ADS_SHOW_COUNT, 2);
-        Do("swipe TEA", "swipe EAT", "swipe MAT", "swipe TEAM");
+        Do("swipe TEA", "swipe EAT", "swipe MAT");
+        // A swipe in the second before the result board starts no second GameSuccess.
+        Host.Press("TEAM");
+        Player.Run(0.5f);
+        Do("swipe TEA");
         Assert.Equal("3 - 4 LETTERS : LEVEL 1", Text("txtLevel"));
         Assert.NotNull(Find("txtCoinBonus"));
         Assert.Null(Find("BtnHint"));
