@@ -23,7 +23,7 @@ public class LevelScene : MonoBehaviour
     {
         // Treating 100 pixels as one world unit, a 1920-pixel-high screen gives size 9.6, so the
         // view spans the screen height exactly.
-        Camera.main.orthographicSize = (((float)Screen.height) / 100f) / 2; //main camera focus screen
+        Camera.main.orthographicSize = Screen.height / 100f / 2; //main camera focus screen
 
         if(Inst == null)
         {

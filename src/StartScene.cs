@@ -13,7 +13,7 @@ public class StartScene : MonoBehaviour
 
     void Awake()
     {
-        Camera.main.orthographicSize = (((float)Screen.height) / 100f) / 2; //main camera focus screen
+        Camera.main.orthographicSize = Screen.height / 100f / 2; //main camera focus screen
     }
     // Start is called before the first frame update
     void Start()

@@ -19,7 +19,7 @@ public class TScene : MonoBehaviour
     string[] titles;
     void Awake()
     {
-        Camera.main.orthographicSize = (((float)Screen.height) / 100f) / 2; //main camera focus screen
+        Camera.main.orthographicSize = Screen.height / 100f / 2; //main camera focus screen
     }
 
     // Start is called before the first frame update
