@@ -15,7 +15,7 @@ public class TScene : MonoBehaviour
     public GameObject bgTxtPrefab;
     public List<TextAsset> textAssets;
 
-    int[] iArr;
+    int[] levelNumArr;
     string[] titles;
     void Awake()
     {
@@ -28,7 +28,7 @@ public class TScene : MonoBehaviour
         Common.ShowTxtBg(5, bgTxtPrefab);
 
         //set textAsets
-        iArr = new int[textAssets.Count];
+        levelNumArr = new int[textAssets.Count];
         titles = new string[textAssets.Count];
         for (int i = 0; i < textAssets.Count; i++)
         {
@@ -36,7 +36,7 @@ public class TScene : MonoBehaviour
             // asset; they start at 7 and 3.
             int min = 7;
             int max = 3;
-            iArr[i] = Common.GetNumLines(textAssets[i], ref min, ref max);
+            levelNumArr[i] = Common.GetNumLines(textAssets[i], ref min, ref max);
 
             // Child i must be the button for textAssets[i]; the order in the hierarchy decides
             // which asset a button opens.
@@ -55,18 +55,18 @@ public class TScene : MonoBehaviour
             btnScp.SetTxt(btnScp.txtTitle, titles[i]);
 
             //num
-            btnScp.SetTxt(btnScp.txtLevelNum, iArr[i].ToString());
+            btnScp.SetTxt(btnScp.txtLevelNum, levelNumArr[i].ToString());
 
             //per
             int currMaxReach = Common.GetInt(Common.KEY_MAX_REACH_ARR[i]);
             // Reach is a zero-based index, so reaching the last level counts it as done: with 50
             // levels, reach 49 gives 50/50 = 100%, and reach 24 gives 48%.
             int currMax = currMaxReach;
-            if(currMaxReach + 1 == iArr[i])
+            if(currMaxReach + 1 == levelNumArr[i])
             {
                 currMax++;
             }
-            int per = (int)(((float)currMax) / iArr[i] * 100);
+            int per = (int)(((float)currMax) / levelNumArr[i] * 100);
             btnScp.SetTxt(btnScp.txtPerNum, per.ToString()+"%");
         }
 
@@ -79,7 +79,7 @@ public class TScene : MonoBehaviour
             bt.onClick.AddListener(() => {
                 Common.ClickSound();
                 Common.SetInt(Common.KEY_CURR_TYPE, indexNew);
-                Common.SetInt(Common.KEY_CURR_MAX_LEVEL, iArr[indexNew]);
+                Common.SetInt(Common.KEY_CURR_MAX_LEVEL, levelNumArr[indexNew]);
                 Common.SetStr(Common.KEY_CURR_TITLE, titles[indexNew]);
                 SceneManager.LoadScene("LevelScene");
             });
