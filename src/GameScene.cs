@@ -584,12 +584,12 @@ public class GameScene : MonoBehaviour {
         List<string> allLst = ReadAllLines(textAssets[Common.GetInt(Common.KEY_CURR_TYPE)]);
         // Each line holds comma-separated entries of the form word-format. An entry without '-'
         // throws IndexOutOfRangeException, and a level past the file's line count throws as well.
-        string[] mettaStrArr = allLst[currLevel].Split(','); 
+        string[] entryStrArr = allLst[currLevel].Split(','); 
         List<string> strLst = new List<string>();
-        for (int i = 0; i < mettaStrArr.Length; i++) {
-            string[] detaStr = mettaStrArr[i].Split('-');
-            _lst.Add(detaStr[0]);
-            _formatLst.Add(detaStr[1]);//"1" = lighten letter, "0" = dark letter, "2" = coin
+        for (int i = 0; i < entryStrArr.Length; i++) {
+            string[] wordFormat = entryStrArr[i].Split('-');
+            _lst.Add(wordFormat[0]);
+            _formatLst.Add(wordFormat[1]);//"1" = lighten letter, "0" = dark letter, "2" = coin
         }
     }
 
@@ -642,7 +642,7 @@ public class GameScene : MonoBehaviour {
             int _i = _index.i;
             int _j = _index.j;
             List<INDEX> indexLst = GetNeighbors(_i, _j, maxRow, maxCol);
-            RevSameIndexFromNeighborLst(resLst, indexLst);
+            RemoveSameIndexFromNeighborLst(resLst, indexLst);
             if (indexLst.Count > 0) {
                 int n = Common.RndInt(0, indexLst.Count);
                 resLst.Add(indexLst[n]);
@@ -655,7 +655,7 @@ public class GameScene : MonoBehaviour {
     /// Removes in place each neighbor already in the walk; pos only moves on a kept entry, since
     /// RemoveAt shifts the rest left.
     /// </summary>
-    void RevSameIndexFromNeighborLst(List<INDEX> _searchingLst, List<INDEX> _neighborLst) {
+    void RemoveSameIndexFromNeighborLst(List<INDEX> _searchingLst, List<INDEX> _neighborLst) {
         int total = _neighborLst.Count;
         int pos = 0;
         for (int i = 0; i < total; i++) {
@@ -690,8 +690,8 @@ public class GameScene : MonoBehaviour {
             for (int b = j - 1; b <= j + 1; b++) {
                 bool inRow = a >= 0 && a < maxRow;
                 bool inCol = b >= 0 && b < maxCol;
-                bool notI_J = a == i && b == j;
-                if (inRow && inCol && !notI_J) {
+                bool isCenter = a == i && b == j;
+                if (inRow && inCol && !isCenter) {
                     indexLst.Add(new INDEX(a, b));
                 }
             }
@@ -1095,10 +1095,10 @@ public class GameScene : MonoBehaviour {
         List<string> resLst = new List<string>();
         List<string> data = ReadAllLines(textAsset);
         for (int i = 0; i < data.Count; i++) {
-            string[] mettaStrArr = data[i].Split(',');
+            string[] entryStrArr = data[i].Split(',');
             List<string> strLst = new List<string>();
-            for (int j = 0; j < mettaStrArr.Length; j++) {
-                strLst.Add(mettaStrArr[j]);
+            for (int j = 0; j < entryStrArr.Length; j++) {
+                strLst.Add(entryStrArr[j]);
             }
             if (strLst.Count > 5) {
                 ReorderLstLengthPair(strLst);
