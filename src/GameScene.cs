@@ -465,13 +465,11 @@ public class GameScene : MonoBehaviour {
             // more rows than were sized.
             num = numRow;
         }
-        float deno1 = 0.96f;
-        float maxW = deno1 * Screen.width;
+        float maxW = 0.96f * Screen.width;
         float maxH = (Common.TOP_Y - Common.BOT_Y) * Screen.height;
-        float deno2 = numRow;
         // Start with the height share per row and shrink only if the widest row would pass 96% of
         // the screen.
-        float dw = maxH / deno2;
+        float dw = maxH / numRow;
         if ((dw * maxStrLeng) > maxW) {//ajust dw if width > max width
             dw = maxW / maxStrLeng;
         }
@@ -585,7 +583,6 @@ public class GameScene : MonoBehaviour {
         // Each line holds comma-separated entries of the form word-format. An entry without '-'
         // throws IndexOutOfRangeException, and a level past the file's line count throws as well.
         string[] entryStrArr = allLst[currLevel].Split(','); 
-        List<string> strLst = new List<string>();
         for (int i = 0; i < entryStrArr.Length; i++) {
             string[] wordFormat = entryStrArr[i].Split('-');
             _lst.Add(wordFormat[0]);
@@ -762,7 +759,6 @@ public class GameScene : MonoBehaviour {
     void DrawLR(Vector2 currPos) {
         int numTouch = iLst.Count;
         if (numTouch > 0) {
-            int _lI = numTouch - 1;
             lines[numTouch - 1].positionCount = 2;
             lines[numTouch - 1].SetPosition(0, gTouchLetterInsts[iLst[numTouch - 1]].transform.position);
             lines[numTouch - 1].SetPosition(1, currPos);
@@ -836,8 +832,7 @@ public class GameScene : MonoBehaviour {
             _tween.SetLoops(2, LoopType.Yoyo);
 
             if (myCoins[i] != null) {//---Coin Flying--
-                GameObject _myCoin = myCoins[i];
-                CoinFly(_myCoin);
+                CoinFly(myCoins[i]);
             }
             StartCoroutine(SetMatchStr(waitTime, i + 1, lst, myCoins, str));
         }
